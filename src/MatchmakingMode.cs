@@ -1,0 +1,9 @@
+/// <summary>
+/// Byte-backed; FillRoom is 0 and therefore the default value.
+/// </summary>
+public enum MatchmakingMode : byte
+{
+	FillRoom,
+	SerialMatching,
+	RandomMatching
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Plain values, not flags: PositionAndRotation is 3 and All is 4.
+/// </summary>
+public enum OnSerializeTransform
+{
+	OnlyPosition,
+	OnlyRotation,
+	OnlyScale,
+	PositionAndRotation,
+	All
+}
