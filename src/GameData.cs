@@ -135,7 +135,7 @@ public static class GameData {
         // Only events 0 to 17 are checked; the highest unlocked one decides the season.
         for (int i = 0; i < 18; i++)
         {
-            if (GetRaceState(i)!=RaceState.Locked)
+            if (GetRaceState(i)!=RaceState.NotFinished)
                 LockEventID = i;
         }
         // Example: highest unlocked event 7 gives season 1, 12 gives season 2, and 5 or lower

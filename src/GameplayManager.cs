@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using EVP;
 using UnityEngine.UI;
-using Photon;
 using UnityEngine.Advertisements;
 using System.Collections.Generic;
 using UnityStandardAssets.Utility;
@@ -663,7 +662,7 @@ public class GameplayManager : MonoBehaviour {
         {
             //results for singleplayer
 
-            if (GameData.GetRaceState(GameData.SelectedEventID) == RaceState.Locked)
+            if (GameData.GetRaceState(GameData.SelectedEventID) == RaceState.NotFinished)
             {
                 GameData.SetRaceResult(GameData.SelectedEventID, PlayerRacePosition);
             }

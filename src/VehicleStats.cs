@@ -72,6 +72,12 @@ public class VehicleStats : MonoBehaviour
         }
     }
 
+    void OnTriggerEnter(Collider other)
+    {
+        if (GameData.GetPlayerCar() == transform)
+            GameplayManager.Instance.EnteredTrigger(other);
+    }
+
     [ContextMenu( "Turn to MP car" )]
     void TurnToMultiplayerCar()
     {

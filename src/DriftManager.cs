@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class DriftManager : MonoBehaviour
+{
+    public static DriftManager Instance;
+
+    public float DriftPoints;
+    public bool DoDrifting = true;
+
+    float sendTimer;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    void Update()
+    {
+        if (!GameData.RaceStarted || !DoDrifting)
+            return;
+
+        Transform car = GameData.GetPlayerCar();
+        if (car == null)
+            return;
+
+        // A slide counts above 5 m/s with the car 10 to 100 degrees off its velocity.
+        Vector3 velocity = car.GetComponent<Rigidbody>().velocity;
+        float angle = Vector3.Angle(velocity, car.forward);
+        if (velocity.magnitude > 5 && angle > 10 && angle < 100)
+        {
+            DriftPoints += velocity.magnitude * angle / 10 * Time.deltaTime;
+        }
+
+        sendTimer += Time.deltaTime;
+        if (sendTimer >= 1 && GameData.GetCurrentEvent().eventType == RaceEventType.mpDrift && GameplayManager.Instance.rpcHandler != null)
+        {
+            sendTimer = 0;
+            GameplayManager.Instance.rpcHandler.SendDriftPoints((int)DriftPoints);
+        }
+    }
+}

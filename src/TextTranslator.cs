@@ -1,0 +1,22 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TextTranslator : MonoBehaviour
+{
+    public string[] Strings;
+
+    void Start()
+    {
+        UpdateString();
+    }
+
+    void OnEnable()
+    {
+        UpdateString();
+    }
+
+    public void UpdateString()
+    {
+        GetComponent<Text>().text = Strings[GameData.LanguageID];
+    }
+}
