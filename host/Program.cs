@@ -39,23 +39,20 @@ public static class Program
                 Engine.Run(Number(w[1]));
                 return;
             }
-            Transform car = w[0] == "drive" || w[0] == "trigger" ? GameData.GetPlayerCar() : null;
             if (w[0] == "drive")
             {
+                Transform car = GameData.GetPlayerCar();
                 car.GetComponent<Rigidbody>().velocity = car.forward * Number(w[1]);
                 car.rotation = Quaternion.AngleAxis(Number(w[2]), Vector3.up) * car.rotation;
             }
-            else if (w[0] == "trigger")
-            {
-                Engine.TriggerEnter(car.gameObject, GameObject.FindGameObjectWithTag(w[1]).GetComponent<Collider>());
-            }
+            else if (w[0] == "trigger") Engine.TriggerEnter(GameData.GetPlayerCar().gameObject, GameObject.FindGameObjectWithTag(w[1]).GetComponent<Collider>());
             else if (!Press(w))
             {
                 Console.WriteLine("Unknown command: " + line);
                 return;
             }
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is NullReferenceException)
+        catch (Exception)
         {
             Console.WriteLine("Cannot do: " + line);
             return;
@@ -63,41 +60,28 @@ public static class Program
         Engine.Step();
     }
 
-    static float Number(string s)
-    {
-        return float.Parse(s, CultureInfo.InvariantCulture);
-    }
+    static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
     // Calls the first public method of that name on a component in the scene; a last string parameter takes the rest.
     static bool Press(string[] w)
     {
-        foreach (GameObject go in Engine.AllObjects().ToList())
+        foreach (MonoBehaviour c in Engine.AllObjects().SelectMany(g => g.GetComponents<MonoBehaviour>()))
         {
-            foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>())
+            foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
             {
-                foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+                ParameterInfo[] p = m.GetParameters();
+                int n = p.Length;
+                bool rest = n > 0 && p[n - 1].ParameterType == typeof(string);
+                if (m.Name != w[0] || m.DeclaringType.Assembly == typeof(GameObject).Assembly || n != w.Length - 1 && !(rest && w.Length >= n)) continue;
+                try
                 {
-                    ParameterInfo[] p = m.GetParameters();
-                    bool rest = p.Length > 0 && p[p.Length - 1].ParameterType == typeof(string);
-                    if (m.Name != w[0] || m.DeclaringType.Assembly == typeof(GameObject).Assembly || !(p.Length == w.Length - 1 || rest && w.Length >= p.Length))
-                    {
-                        continue;
-                    }
-                    object[] a = new object[p.Length];
-                    for (int i = 0; i < p.Length; i++)
-                    {
-                        a[i] = rest && i == p.Length - 1 ? string.Join(" ", w.Skip(i + 1)) : Convert.ChangeType(w[i + 1], p[i].ParameterType, CultureInfo.InvariantCulture);
-                    }
-                    try
-                    {
-                        m.Invoke(c, a);
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        Debug.LogException(e.InnerException);
-                    }
-                    return true;
+                    m.Invoke(c, p.Select((q, i) => rest && i == n - 1 ? string.Join(" ", w.Skip(n)) : Convert.ChangeType(w[i + 1], q.ParameterType, CultureInfo.InvariantCulture)).ToArray());
                 }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException);
+                }
+                return true;
             }
         }
         return false;
@@ -115,9 +99,7 @@ public static class Program
             texts[c] = v;
         }
         foreach (var g in Engine.Errors.GroupBy(e => e.GetType().Name + ": " + e.Message))
-        {
             Console.WriteLine("Error: " + g.Key + (g.Count() > 1 ? " (x" + g.Count() + ")" : ""));
-        }
         Engine.Errors.Clear();
     }
 }

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-    // The placeholder screens and windows, in the order made; the host prints the active ones.
+    // The blank screens and windows made for GameObject fields; the host prints the active ones.
     public static List<GameObject> Screens = new List<GameObject>();
     static Transform canvas;
 
@@ -22,67 +22,45 @@ public static class Scenes
     {
         Screens.Clear();
         canvas = new GameObject("Canvas").transform;
-        if (scene.name == "Menu")
-        {
-            BuildMenu();
-        }
-        else if (scene.name.StartsWith("Map"))
-        {
-            BuildMap(int.Parse(scene.name.Substring(3)));
-        }
+        if (scene.name == "Menu") BuildMenu();
+        else if (scene.name.StartsWith("Map")) BuildMap(int.Parse(scene.name.Substring(3)));
     }
 
-    // Adds T on a new object with its inspector values set before Awake and blank objects in its empty fields.
-    public static T Make<T>(string name, Action<T> setup = null, Transform parent = null, string prefix = "") where T : Component
+    // T on a new object: inspector values set before its Awake, blank objects in its empty fields
+    // (under the canvas, or under the object itself when it has a parent).
+    public static T Make<T>(string name, Action<T> setup = null, Transform parent = null) where T : Component
     {
         GameObject go = new GameObject(name);
         go.SetActive(false);
         go.transform.parent = parent;
         T c = go.AddComponent<T>();
-        if (setup != null) setup(c);
-        Fill(c, prefix);
+        setup?.Invoke(c);
+        Transform under = parent == null ? canvas : go.transform;
+        string prefix = parent == null ? "" : name + ".";
+        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            Type e = f.FieldType.GetElementType() ?? f.FieldType;
+            if (!typeof(UnityEngine.Object).IsAssignableFrom(e)) continue;
+            if (f.FieldType.IsArray)
+            {
+                Array a = (Array)f.GetValue(c) ?? Array.CreateInstance(e, 0);
+                for (int i = 0; i < a.Length; i++) a.SetValue(Blank(e, prefix + f.Name + i, under), i);
+                f.SetValue(c, a);
+            }
+            else if (!(UnityEngine.Object)f.GetValue(c)) f.SetValue(c, Blank(e, prefix + f.Name, under));
+        }
         go.SetActive(true);
         return c;
     }
 
-    public static void Fill(Component c, string prefix = "")
+    // An inactive GameObject (a screen), or a new object with the engine component asked for.
+    static object Blank(Type t, string name, Transform under)
     {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            Type t = f.FieldType, e = t.IsArray ? t.GetElementType() : t;
-            if (!typeof(UnityEngine.Object).IsAssignableFrom(e))
-            {
-                continue;
-            }
-            if (t.IsArray)
-            {
-                Array a = (Array)f.GetValue(c) ?? Array.CreateInstance(e, 0);
-                for (int i = 0; i < a.Length; i++)
-                {
-                    if ((UnityEngine.Object)a.GetValue(i) == null) a.SetValue(Blank(e, prefix + f.Name + i), i);
-                }
-                f.SetValue(c, a);
-            }
-            else if ((UnityEngine.Object)f.GetValue(c) == null)
-            {
-                f.SetValue(c, Blank(t, prefix + f.Name));
-            }
-        }
-    }
-
-    // A blank object for a field: an inactive GameObject (a screen), or one with the engine component asked for.
-    static object Blank(Type t, string name)
-    {
-        if (t != typeof(GameObject) && (t.IsAbstract || t.Assembly != typeof(GameObject).Assembly || !typeof(Component).IsAssignableFrom(t)))
-        {
-            return null;
-        }
+        bool screen = t == typeof(GameObject);
+        if (!screen && (t.IsAbstract || t.Assembly != typeof(GameObject).Assembly || !typeof(Component).IsAssignableFrom(t))) return null;
         GameObject go = new GameObject(name);
-        go.transform.parent = canvas;
-        if (t != typeof(GameObject))
-        {
-            return (object)go.GetComponent(t) ?? go.AddComponent(t);
-        }
+        go.transform.parent = under;
+        if (!screen) return (object)go.GetComponent(t) ?? go.AddComponent(t);
         go.SetActive(false);
         Screens.Add(go);
         return go;
@@ -127,33 +105,23 @@ public static class Scenes
         for (int id = 0; id < 18; id++)
         {
             int n = id;
-            EventButton e = Make<EventButton>("Event" + n, b =>
+            // Under its season's screen, so that it sets up its stars and lock when the screen is shown.
+            Make<EventButton>("Event" + n, b =>
             {
                 b.gameObject.AddComponent<Button>();
                 b.EventID = n;
                 b.Stars = new GameObject[3];
-            }, m.SeasonsScreen[n / 6].transform, "Event" + n + ".");
-            Nest(e.gameObject, e.Stars);
-            Nest(e.gameObject, e.Lock);
+            }, m.SeasonsScreen[n / 6].transform);
         }
-        Label("PlayLabel", "Play", "Играть");
-        Label("SettingsLabel", "Settings", "Настройки");
-    }
-
-    static void Label(string name, params string[] strings)
-    {
-        Make<TextTranslator>(name, t =>
+        foreach (string label in new[] { "PlayLabel|Play|Играть", "SettingsLabel|Settings|Настройки" })
         {
-            t.gameObject.AddComponent<Text>();
-            t.Strings = strings;
-        }, canvas);
-    }
-
-    static void Point(string name, string tag, float x)
-    {
-        GameObject p = new GameObject(name);
-        p.tag = tag;
-        p.transform.position = new Vector3(x, 0, 0);
+            string[] s = label.Split('|');
+            Make<TextTranslator>(s[0], t =>
+            {
+                t.gameObject.AddComponent<Text>();
+                t.Strings = new[] { s[1], s[2] };
+            }, canvas);
+        }
     }
 
     static void BuildMap(int map)
@@ -162,26 +130,21 @@ public static class Scenes
         Make<DriftManager>("DriftManager");
         Make<LeaderBoardManager>("LeaderBoardManager");
         Make<GameplayMultiplayerManager>("GameplayMultiplayerManager");
-        GameplayManager gm = Make<GameplayManager>("GameplayManager");
-        Nest(ui.FinishWindow, gm.DoubleRewardButton.gameObject);
-        Screens.Add(gm.DoubleRewardButton.gameObject);
-        Point("SpawnPoint", "Respawn", 0);
-        Point("AISpawnPoint0", "AISpawnPoint", -4);
-        Point("AISpawnPoint1", "AISpawnPoint", 4);
-        foreach (string tag in new[] { "Finish", "Checkpoint" })
+        GameObject button = Make<GameplayManager>("GameplayManager").DoubleRewardButton.gameObject;
+        Nest(ui.FinishWindow, button);
+        Screens.Add(button);
+        string[] tags = { "Respawn", "AISpawnPoint", "AISpawnPoint", "Finish", "Checkpoint" };
+        for (int i = 0; i < tags.Length; i++)
         {
-            Make<Collider>(tag, c =>
-            {
-                c.isTrigger = true;
-                c.gameObject.tag = tag;
-            });
+            GameObject p = new GameObject(tags[i] + i);
+            p.tag = tags[i];
+            p.transform.position = new Vector3(4 * i - 4, 0, 0);
+            if (i > 2) p.AddComponent<Collider>().isTrigger = true;
         }
         foreach (RaceEvent e in Resources.Load<RaceEventsHolder>("RaceEventsHolder").raceEvents)
         {
-            if (e.MapID == map)
-            {
-                Screens.Add(Make<EventObjectsHolder>("EventObjects" + e.EventID, h => h.EventID = e.EventID).gameObject);
-            }
+            // EventID is set before Awake, where the holder hides itself unless its event is the selected one.
+            if (e.MapID == map) Screens.Add(Make<EventObjectsHolder>("EventObjects" + e.EventID, h => h.EventID = e.EventID).gameObject);
         }
         Make<test>("Test");
     }
