@@ -5,11 +5,6 @@ public class TextTranslator : MonoBehaviour
 {
     public string[] Strings;
 
-    void Start()
-    {
-        UpdateString();
-    }
-
     void OnEnable()
     {
         UpdateString();
