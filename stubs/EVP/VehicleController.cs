@@ -13,7 +13,7 @@ namespace EVP
     public class VehicleController : MonoBehaviour
     {
         public Wheel[] wheels = new Wheel[0];
-        public float throttleInput, steerInput, brakeInput;
+        public float throttleInput, steerInput;
 
         public Transform centerOfMassPosition;
         public float centerOfMassHeightOffset;

@@ -75,10 +75,10 @@ public static class PhotonCloud
 
     static void Run(PhotonView view, string method, object[] args, PhotonPlayer sender)
     {
-        foreach (MonoBehaviour mb in view.GetComponentsInChildren<MonoBehaviour>(true))
+        foreach (MonoBehaviour mb in view.GetComponents<MonoBehaviour>())
         {
             MethodInfo m = mb.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (mb.gameObject != view.gameObject || m == null || !m.IsDefined(typeof(PunRPC)))
+            if (m == null || !m.IsDefined(typeof(PunRPC)))
                 continue;
             m.Invoke(mb, m.GetParameters().Length > args.Length ? args.Append(new PhotonMessageInfo { sender = sender, photonView = view }).ToArray() : args);
         }

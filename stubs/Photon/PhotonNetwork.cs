@@ -14,25 +14,22 @@ public enum ClientState
     ConnectedToMaster,
     JoinedLobby,
     Joining,
-    Joined,
-    Leaving
+    Joined
 }
 
 public static class PhotonNetwork
 {
     public static bool autoJoinLobby = true;
-    public static PhotonPlayer player = new PhotonPlayer { IsLocal = true };
+    public static PhotonPlayer player = new PhotonPlayer();
     public static Room room;
     public static ClientState connectionStateDetailed;
     static readonly Queue<System.Action> steps = new Queue<System.Action>();
     static GameObject handler;
-    static int lastViewID;
 
     public static bool connected => connectionStateDetailed >= ClientState.ConnectedToMaster;
     public static bool inRoom => room != null;
     public static bool insideLobby => connectionStateDetailed == ClientState.JoinedLobby;
     public static bool isMasterClient => inRoom && room.Players[0] == player;
-    public static PhotonPlayer[] playerList => inRoom ? room.Players.ToArray() : new[] { player };
     public static PhotonPlayer[] otherPlayers => inRoom ? room.Players.Where(p => p != player).ToArray() : new PhotonPlayer[0];
 
     public static string playerName { get => player.NickName; set => player.NickName = value; }
@@ -100,20 +97,6 @@ public static class PhotonNetwork
         });
     }
 
-    public static bool LeaveRoom()
-    {
-        if (!inRoom)
-            return false;
-        connectionStateDetailed = ClientState.Leaving;
-        Step(() =>
-        {
-            Exit();
-            Engine.Broadcast("OnLeftRoom");
-            ToMaster();
-        });
-        return true;
-    }
-
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
     {
         return Spawn(player, prefabName, position, rotation, data);
@@ -125,7 +108,6 @@ public static class PhotonNetwork
         PhotonView view = go.GetComponent<PhotonView>();
         view.owner = owner;
         view.isMine = owner == player;
-        view.viewID = owner.ID * 1000 + ++lastViewID;
         view.instantiationData = data;
         Engine.SendMessage(go, "OnPhotonInstantiate", new PhotonMessageInfo { sender = owner, photonView = view });
         return go;
@@ -153,7 +135,7 @@ public static class PhotonNetwork
         steps.Clear();
         room = null;
         connectionStateDetailed = ClientState.PeerCreated;
-        player = new PhotonPlayer { IsLocal = true };
+        player = new PhotonPlayer();
         autoJoinLobby = true;
     }
 

@@ -21,8 +21,6 @@ namespace Photon
     {
         public PhotonView photonView => GetComponent<PhotonView>();
     }
-
-    public class PunBehaviour : MonoBehaviour { }
 }
 
 public class PunRPC : System.Attribute { }
@@ -41,9 +39,6 @@ public class PhotonPlayer
     public string NickName = "";
     public object TagObject;
     public int ID = -1;
-    public bool IsLocal;
-
-    public string name { get => NickName; set => NickName = value; }
 }
 
 public struct PhotonMessageInfo
@@ -58,7 +53,6 @@ public class PhotonView : MonoBehaviour
 {
     public bool isMine;
     public PhotonPlayer owner;
-    public int viewID;
     public object[] instantiationData;
 
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)

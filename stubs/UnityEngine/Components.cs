@@ -32,8 +32,6 @@ public class Transform : Component, IEnumerable
         p?.kids.Add(this);
     }
 
-    public void SetParent(Transform p) => parent = p;
-
     public int childCount => kids.Count;
 
     public Transform GetChild(int index) => kids[index];
@@ -53,7 +51,6 @@ public class Transform : Component, IEnumerable
     }
 
     public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-    public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
     public Vector3 forward => rotation * Vector3.forward;
     public Vector3 right => rotation * Vector3.right;
     public Vector3 up => rotation * Vector3.up;
@@ -63,10 +60,9 @@ public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
 
 public class Rigidbody : Component
 {
-    public Vector3 velocity, angularVelocity;
+    public Vector3 velocity;
     public float angularDrag = 0.05f;
     public RigidbodyInterpolation interpolation;
-    public bool isKinematic;
 }
 
 public class Collider : Behaviour
@@ -107,12 +103,10 @@ public class Material : Object
     }
 
     public void EnableKeyword(string keyword) => keywords.Add(keyword);
-    public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
     public void SetTexture(string key, Texture value) => values[key] = value;
     public Texture GetTexture(string key) => values.GetValueOrDefault(key) as Texture;
     public void SetFloat(string key, float value) => values[key] = value;
     public float GetFloat(string key) => values.GetValueOrDefault(key) as float? ?? 0f;
-    public Color GetColor(string key) => key == "_Color" ? color : values.GetValueOrDefault(key) as Color? ?? default;
 
     public void SetColor(string key, Color value)
     {

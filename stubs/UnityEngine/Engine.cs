@@ -34,7 +34,7 @@ public static class Engine
         foreach (Coroutine c in cos.ToArray().Where(c => cos.Contains(c) && c.frame < Time.frameCount && Time.time >= c.wake))
             c.Step();
         Phase("LateUpdate");
-        foreach (Rigidbody r in all.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).Where(r => !r.isKinematic))
+        foreach (Rigidbody r in all.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()))
             r.transform.position += r.velocity * Time.deltaTime;
         foreach ((Object o, float t) d in doomed.Where(d => d.t <= Time.time + 1e-4f).ToArray())
         {

@@ -59,7 +59,7 @@ public class Object
 
     static IEnumerable<Object> Found(Type type)
     {
-        return Engine.all.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.Cast<Object>().Prepend(g)).Where(type.IsInstanceOfType);
+        return Engine.all.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).Where(type.IsInstanceOfType);
     }
 }
 
@@ -140,8 +140,6 @@ public class GameObject : Object
     public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 
     public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.all.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-
-    public static GameObject Find(string name) => Engine.all.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 }
 
 public class Component : Object
@@ -191,8 +189,6 @@ public class MonoBehaviour : Behaviour
         return c;
     }
 
-    public void StopAllCoroutines() => Engine.cos.RemoveAll(c => c.owner == this && !c.invoke);
-
     public void Invoke(string methodName, float time) => StartCoroutine(Later(methodName, time)).invoke = true;
 
     IEnumerator Later(string methodName, float time)
@@ -200,8 +196,6 @@ public class MonoBehaviour : Behaviour
         yield return new WaitForSeconds(time);
         Engine.Call(this, methodName);
     }
-
-    public void CancelInvoke() => Engine.cos.RemoveAll(c => c.owner == this && c.invoke);
 }
 
 public class WaitForSeconds

@@ -30,12 +30,6 @@ public static class PlayerPrefs
     public static void SetString(string key, string value) => Set(key, value);
     public static bool HasKey(string key) => Prefs.ContainsKey(key);
 
-    public static void DeleteKey(string key)
-    {
-        Prefs.Remove(key);
-        Save();
-    }
-
     public static void DeleteAll()
     {
         Prefs.Clear();

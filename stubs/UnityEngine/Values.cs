@@ -33,7 +33,6 @@ public struct Vector3
 
     public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-    public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
     public static float Angle(Vector3 a, Vector3 b)
     {
@@ -95,7 +94,6 @@ public struct Color
     public Color(float r, float g, float b, float a = 1f) => (this.r, this.g, this.b, this.a) = (r, g, b, a);
 
     public static Color white => new Color(1, 1, 1);
-    public static Color black => new Color(0, 0, 0);
     public static Color grey => new Color(0.5f, 0.5f, 0.5f);
     public static Color red => new Color(1, 0, 0);
     public static Color green => new Color(0, 1, 0);
@@ -117,15 +115,9 @@ public struct Matrix4x4
 
 public static class Mathf
 {
-    public const float Deg2Rad = (float)Math.PI / 180f;
     public const float Rad2Deg = 180f / (float)Math.PI;
 
-    public static float Abs(float f) => Math.Abs(f);
-    public static float Min(float a, float b) => Math.Min(a, b);
-    public static float Max(float a, float b) => Math.Max(a, b);
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp(t, 0f, 1f);
-    public static bool Approximately(float a, float b) => Math.Abs(a - b) < 1e-5f;
     public static float Sign(float f) => f >= 0f ? 1f : -1f;
 }
 
@@ -134,7 +126,6 @@ public static class Random
     static System.Random rng = new System.Random();
 
     public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
-    public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 }
 
 public static class Time
@@ -174,16 +165,10 @@ public static class QualitySettings
 
 public static class Debug
 {
-    public static void Log(object message) => Console.WriteLine(message);
-    public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-    public static void LogError(object message) => Console.WriteLine("Error: " + message);
     public static void LogException(Exception e) => Engine.LogException(e);
 }
 
 public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 public class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
-public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 public class HideInInspector : Attribute { }
-public class SerializeField : Attribute { }
