@@ -5,15 +5,21 @@ using UnityStandardAssets.Utility;
 public class AIController : MonoBehaviour
 {
     VehicleController vehicle;
+    WaypointProgressTracker tracker;
+
+    void Awake()
+    {
+        vehicle = GetComponent<VehicleController>();
+        tracker = GetComponent<WaypointProgressTracker>();
+    }
 
     void Update()
     {
         // Another player's car has no controller left, only its look.
-        vehicle = GetComponent<VehicleController>();
         if (vehicle == null)
             return;
         vehicle.throttleInput = GameData.RaceStarted ? 1 : 0;
-        Transform target = GetComponent<WaypointProgressTracker>().target;
+        Transform target = tracker.target;
         if (target != null)
         {
             Vector3 direction = target.position - transform.position;

@@ -8,10 +8,16 @@ public class DriftManager : MonoBehaviour
     public bool DoDrifting = true;
 
     float sendTimer;
+    bool online;
 
     void Awake()
     {
         Instance = this;
+    }
+
+    void Start()
+    {
+        online = GameData.GetCurrentEvent().eventType == RaceEventType.mpDrift;
     }
 
     void Update()
@@ -32,7 +38,7 @@ public class DriftManager : MonoBehaviour
         }
 
         sendTimer += Time.deltaTime;
-        if (sendTimer >= 1 && GameData.GetCurrentEvent().eventType == RaceEventType.mpDrift && GameplayManager.Instance.rpcHandler != null)
+        if (online && sendTimer >= 1 && GameplayManager.Instance.rpcHandler != null)
         {
             sendTimer = 0;
             GameplayManager.Instance.rpcHandler.SendDriftPoints((int)DriftPoints);
