@@ -104,6 +104,7 @@ public class GameUIController : MonoBehaviour
 
     public void BackToMenu()
     {
+        if (PhotonNetwork.connected) GameData.ManualDisconnect = true;
         SceneManager.LoadScene("Menu");
     }
 

@@ -25,6 +25,9 @@ public class OnlineTests : Game
         Assert.Equal(11000, GameData.Money);
         Assert.Matches(@"^1\. Bob 0:12\.50\n2\. Me 0:13\.\d\d$", Text("MPResultsText"));
         Assert.Matches(@"^1\. Me 0:13\.\d\d$", Text("Top5Text"));
+        Do("BackToMenu");
+        Wait(0.5f);
+        Assert.False(On("MessageWindow"));
     }
 
     [Fact]
