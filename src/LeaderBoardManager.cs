@@ -42,7 +42,7 @@ public class LeaderBoardManager : MonoBehaviour
         {
             board.scores.Add(score);
         }
-        else if (gameMode == 3 ? raceTime > 0 && (raceTime < board.scores[i].RaceTime || board.scores[i].RaceTime == 0) : driftPoints > board.scores[i].DriftPoints)
+        else if (gameMode == (int)RaceEventType.mpRace ? raceTime > 0 && (raceTime < board.scores[i].RaceTime || board.scores[i].RaceTime == 0) : driftPoints > board.scores[i].DriftPoints)
         {
             board.scores[i] = score;
         }
@@ -52,8 +52,8 @@ public class LeaderBoardManager : MonoBehaviour
     public void GetAllScores()
     {
         List<Score> scores = Load().scores;
-        RaceScores = scores.Where(s => s.GameMode == 3 && s.RaceTime > 0).OrderBy(s => s.RaceTime).Take(5).ToList();
-        DriftScores = scores.Where(s => s.GameMode == 4).OrderByDescending(s => s.DriftPoints).Take(5).ToList();
+        RaceScores = scores.Where(s => s.GameMode == (int)RaceEventType.mpRace && s.RaceTime > 0).OrderBy(s => s.RaceTime).Take(5).ToList();
+        DriftScores = scores.Where(s => s.GameMode == (int)RaceEventType.mpDrift).OrderByDescending(s => s.DriftPoints).Take(5).ToList();
         if (ScoresLoadedCallback != null)
         {
             ScoresLoadedCallback();
