@@ -328,18 +328,26 @@ public class VehicleStats : MonoBehaviour
 
     void DestroyAllChildren(Transform t)
     {
-        // Each destroy is deferred through a coroutine, so the old children stay in place while
-        // the loop runs and the child indices do not shift under it. The new wheel or spoiler
-        // added right afterwards sits beside the old one until the next frame.
+        // Each destroy is deferred, so the old children stay in place while the loop runs and the
+        // child indices do not shift under it. The new wheel or spoiler added right afterwards
+        // sits beside the old one until the next frame. Coroutines do not resume in edit mode, so
+        // there the editor's delayed call does the destroy.
         for (int i = 0; i < t.childCount; i++)
-            StartCoroutine(Destroy(t.GetChild(i).gameObject));
+        {
+            GameObject child = t.GetChild(i).gameObject;
+            if (Application.isPlaying)
+                StartCoroutine(Destroy(child));
+#if UNITY_EDITOR
+            else
+                UnityEditor.EditorApplication.delayCall += () => DestroyImmediate(child);
+#endif
+        }
     }
 
     IEnumerator Destroy(GameObject go)
     {
         // Waiting zero seconds still yields until the next frame. DestroyImmediate then runs
-        // outside the current call, which also lets it run when ApplyChanges comes from
-        // OnValidate.
+        // outside the current call.
         yield return new WaitForSeconds(0f);
         DestroyImmediate(go);
     }
