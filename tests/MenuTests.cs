@@ -1,4 +1,4 @@
-// Jobs 1-11: the garage menu.
+// The garage menu.
 using ExitGames.Client.Photon;
 using UnityEngine;
 using UnityEngine.SceneManagement;

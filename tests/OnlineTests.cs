@@ -1,4 +1,4 @@
-// Jobs 17-19 and 23: online events entered from the lobby, another device played through the cloud stand-in.
+// Online events entered from the lobby, another device played through the cloud stand-in.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 12-16: career events on a map, and the medal, reward, result and lap rules they rest on.
+// Career events on a map, and the medal, reward, result and lap rules they rest on.
 using System.Linq;
 using UnityEngine;
 using Xunit;
