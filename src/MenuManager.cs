@@ -121,7 +121,7 @@ public class MenuManager : MonoBehaviour
 
     public void SetLowRes()
     {
-        float widthHeightRatio = (float)Screen.width / (float)Screen.height;
+        float widthHeightRatio = (float)Screen.width / Screen.height;
         Screen.SetResolution(640, (int)(640f / widthHeightRatio), true);
     }
 
@@ -425,7 +425,7 @@ public class MenuManager : MonoBehaviour
                 }
                 break;
             case RaceEventType.Race:
-                if (LoadedVehicle.handlingPreset != HandlingPreset.Racing&&LoadedVehicle.handlingPreset!=0)
+                if (LoadedVehicle.handlingPreset != HandlingPreset.Racing&&LoadedVehicle.handlingPreset!=HandlingPreset.Stock)
                 {
                     ShowMessage("Your vehicle should have Stock or Racing setup!", "Твоя тачка должна иметь настройку Сток или Гонка!");
                     return;
@@ -510,10 +510,10 @@ public class MenuManager : MonoBehaviour
     public void ChangeLanguage(int ID)
     {
         GameData.LanguageID = ID;
-        TextTranslator[] TT = CanvasHolder.GetComponentsInChildren<TextTranslator>(true);
-        for (int i = 0; i < TT.Length; i++)
+        TextTranslator[] translators = CanvasHolder.GetComponentsInChildren<TextTranslator>(true);
+        for (int i = 0; i < translators.Length; i++)
         {
-            TT[i].UpdateString();
+            translators[i].UpdateString();
         }
     }
 
@@ -583,10 +583,10 @@ public class MenuManager : MonoBehaviour
 
         foreach (RoomInfo R in ActiveRooms)
         {
-            int RVD = (int)R.CustomProperties["EventType"];
-            if (RVD == 3) RaceEvents.Add(R);
-            if (RVD == 4) DriftEvents.Add(R);
-            if (RVD == 5) FreeroamEvents.Add(R);
+            int eventType = (int)R.CustomProperties["EventType"];
+            if (eventType == (int)RaceEventType.mpRace) RaceEvents.Add(R);
+            if (eventType == (int)RaceEventType.mpDrift) DriftEvents.Add(R);
+            if (eventType == (int)RaceEventType.mpFreeRoam) FreeroamEvents.Add(R);
         }
 
         foreach (RoomInfo R in RaceEvents)
@@ -608,12 +608,12 @@ public class MenuManager : MonoBehaviour
     }
     public void UpdateMPScreen()
     {
-        int selectedEventType = (int)GameData.GetCurrentEvent().eventType;
-        JoinMP.interactable = selectedEventType > 2;
+        RaceEventType selectedEventType = GameData.GetCurrentEvent().eventType;
+        JoinMP.interactable = selectedEventType > RaceEventType.Race;
 
-        RaceButton.color = (selectedEventType == 3) ? SelectedControlsButon : DeselectedControlsButton;
-        DriftButton.color = (selectedEventType == 4) ? SelectedControlsButon : DeselectedControlsButton;
-        FreeroamButton.color = (selectedEventType == 5) ? SelectedControlsButon : DeselectedControlsButton;
+        RaceButton.color = (selectedEventType == RaceEventType.mpRace) ? SelectedControlsButon : DeselectedControlsButton;
+        DriftButton.color = (selectedEventType == RaceEventType.mpDrift) ? SelectedControlsButon : DeselectedControlsButton;
+        FreeroamButton.color = (selectedEventType == RaceEventType.mpFreeRoam) ? SelectedControlsButon : DeselectedControlsButton;
     }
 
     public void JoinMultiplayer()
@@ -629,7 +629,7 @@ public class MenuManager : MonoBehaviour
                 }
                 break;
             case RaceEventType.mpRace:
-                if (LoadedVehicle.handlingPreset != HandlingPreset.Racing&&LoadedVehicle.handlingPreset!=0)
+                if (LoadedVehicle.handlingPreset != HandlingPreset.Racing&&LoadedVehicle.handlingPreset!=HandlingPreset.Stock)
                 {
                     ShowMessage("Your vehicle should have Stock or Racing setup!", "Твоя тачка должна иметь настройку Сток или Гонка!");
                     return;
