@@ -50,7 +50,7 @@ public static class GameData {
     public static void SetRaceState(int raceID, RaceState state)
     {
         // The stored state only ever rises; a worse finish never overwrites a better one.
-        if ((int)state > (int)GetRaceState(raceID))
+        if (state > GetRaceState(raceID))
         {
             PlayerPrefs.SetInt("RaceState" + raceID, (int)state);
         }
@@ -103,8 +103,8 @@ public static class GameData {
     /// <summary>
     /// The setter ignores its value and always stores 1, so once set this flag stays true.
     /// </summary>
-    public static bool EverPlayed { get { return PlayerPrefs.GetInt("EverPlayed") == 1 ? true : false; } set { PlayerPrefs.SetInt("EverPlayed", 1); } }
-    public static bool AdFree { get { return PlayerPrefs.GetInt("AdFree") == 1 ? true : false; } set { PlayerPrefs.SetInt("AdFree", value ? 1 : 0); } }
+    public static bool EverPlayed { get { return PlayerPrefs.GetInt("EverPlayed") == 1; } set { PlayerPrefs.SetInt("EverPlayed", 1); } }
+    public static bool AdFree { get { return PlayerPrefs.GetInt("AdFree") == 1; } set { PlayerPrefs.SetInt("AdFree", value ? 1 : 0); } }
     public static bool AdsInitialized = false;
     public static bool ManualDisconnect = false;
     public static bool finishedLastEvent = false;
