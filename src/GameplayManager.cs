@@ -11,7 +11,7 @@ public class GameplayManager : MonoBehaviour {
 
     public static GameplayManager Instance;
 
-    [HeaderAttribute("Debug")]
+    [Header("Debug")]
     public bool OverrideEventID = false;
     public int EventID = 0;
 
@@ -106,8 +106,7 @@ public class GameplayManager : MonoBehaviour {
                 if (player.TagObject != null)
                 {
                     MPPlayer _mpPlayer = new MPPlayer(player, false, null);
-                    WaypointProgressTracker player_trackler = ((GameObject)_mpPlayer.pPlayer.TagObject).GetComponent<WaypointProgressTracker>();
-                    _mpPlayer.progressTracker = player_trackler;
+                    _mpPlayer.progressTracker = ((GameObject)_mpPlayer.pPlayer.TagObject).GetComponent<WaypointProgressTracker>();
                     mpPlayers.Add(_mpPlayer);
                 }
 
