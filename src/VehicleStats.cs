@@ -248,11 +248,10 @@ public class VehicleStats : MonoBehaviour
 
     void SetMatteness()
     {
-        int matteness = Matte;
         var materials = Application.isPlaying ? Body.materials : Body.sharedMaterials;
         foreach (var material in materials)
             if (material.name.Contains("Body"))
-                material.SetFloat("_Glossiness", 1 - matteness);
+                material.SetFloat("_Glossiness", 1 - Matte);
     }
 
     void SetWindowsColor()
