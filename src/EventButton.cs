@@ -34,7 +34,7 @@ public class EventButton : MonoBehaviour {
         else
         {
             //событие доступно, если предыдущее пройдено
-            ToggleAvailability((int)GameData.GetRaceState(EventID - 1) > 0);
+            ToggleAvailability(GameData.GetRaceState(EventID - 1) > RaceState.NotFinished);
         }
     }
 
