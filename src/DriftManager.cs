@@ -7,6 +7,7 @@ public class DriftManager : MonoBehaviour
     public float DriftPoints;
     public bool DoDrifting = true;
 
+    Transform car;
     float sendTimer;
     bool online;
 
@@ -25,7 +26,9 @@ public class DriftManager : MonoBehaviour
         if (!GameData.RaceStarted || !DoDrifting)
             return;
 
-        Transform car = GameData.GetPlayerCar();
+        // The player's car is looked up once it exists, not searched for every frame.
+        if (car == null)
+            car = GameData.GetPlayerCar();
         if (car == null)
             return;
 
